@@ -104,7 +104,7 @@ namespace Web.Controllers
             }
             if (!string.IsNullOrEmpty(funcao))
             {
-                sb.AppendFormat("<b>Nome: </b> {0} <br/>", funcao);
+                sb.AppendFormat("<b>Função: </b> {0} <br/>", funcao);
             }
             if (!string.IsNullOrEmpty(email))
             {
@@ -135,7 +135,7 @@ namespace Web.Controllers
         public async Task<bool> ValidateRecaptcha(string encodedResponse, string secretKey)
         {
 
-            string url = "https://www.google.com/recaptcha/api/siteverify?secret=" + secretKey + "&response=" + encodedResponse;
+            string url = ConfigurationManager.AppSettings["recaptchaUrl"] + "?secret=" + secretKey + "&response=" + encodedResponse;
 
             using (var httpClient = new System.Net.Http.HttpClient())
             {

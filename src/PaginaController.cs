@@ -82,7 +82,7 @@ namespace Web.Controllers
 
             sb.AppendFormat("<b>Central de Denuncia</b> <br/> <br/>");
             sb.AppendFormat("<b>Nome: </b> {0} <br/>", nome);
-            sb.AppendFormat("<b>Nome: </b> {0} <br/>", funcao);
+            sb.AppendFormat("<b>Função: </b> {0} <br/>", funcao);
             sb.AppendFormat("<b>Email: </b> {0} <br/>", email);
             sb.AppendFormat("<b>Telefone: </b> {0} <br/><br>", telefone);
             sb.AppendFormat("<b>Localidade: </b> {0} <br/><br>", localidade);
@@ -102,7 +102,7 @@ namespace Web.Controllers
         public async Task<bool> ValidateRecaptcha(string encodedResponse, string secretKey)
         {
 
-            string url = "https://www.google.com/recaptcha/api/siteverify?secret=" + secretKey + "&response=" + encodedResponse;
+            string url = ConfigurationManager.AppSettings["recaptchaUrl"] + "?secret=" + secretKey + "&response=" + encodedResponse;
 
             using (var httpClient = new System.Net.Http.HttpClient())
             {

@@ -1,0 +1,10 @@
+using Framework.Entidades;
+using System.Collections.Generic;
+
+namespace Web.Models
+{
+    public class ProdutoModel
+    {
+        public IEnumerable<Categoria> Categorias { get; set; }
+    }
+}
