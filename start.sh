@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
-# Builds the site and serves it on http://127.0.0.1:8080 (nginx before fastcgi-mono-server4), with
-# the mail server (mails in App_Data/mail/new) and the reCAPTCHA stand-in of stubs/. Ctrl-C stops all.
+# Compila o site e o serve em http://127.0.0.1:8080 (nginx na frente do fastcgi-mono-server4), com o
+# servidor SMTP (e-mails em App_Data/mail/new) e o substituto do reCAPTCHA de stubs/. Ctrl-C para tudo.
 set -e
 cd "$(dirname "$0")"
 dotnet build Web.csproj -nologo -v q
