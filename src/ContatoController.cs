@@ -85,6 +85,7 @@ namespace Web.Controllers
                     bool exists = System.IO.Directory.Exists(path);
                     if (!exists) Directory.CreateDirectory(path);
                     string Extension = Path.GetExtension(hpf.FileName);
+                    if (!Tiles.ExtensaoPermitida(Extension)) return RedirectToRoute("contato");
 
                     if (System.IO.File.Exists(path + number + Extension)) System.IO.File.Delete(path + number + Extension);
 
@@ -185,6 +186,7 @@ namespace Web.Controllers
                     bool exists = System.IO.Directory.Exists(path);
                     if (!exists) Directory.CreateDirectory(path);
                     string Extension = Path.GetExtension(hpf.FileName);
+                    if (!Tiles.ExtensaoPermitida(Extension)) return RedirectToAction("Trabalhe");
 
                     if (System.IO.File.Exists(path + number + Extension)) System.IO.File.Delete(path + number + Extension);
 
@@ -201,6 +203,7 @@ namespace Web.Controllers
             sb.AppendFormat("<b>Nome: </b> {0} <br/>", nome);
             sb.AppendFormat("<b>E-mail: </b> {0} <br/>", email);
             sb.AppendFormat("<b>Telefone: </b> {0} <br/>", telefone);
+            sb.AppendFormat("<b>Mensagem: </b><br> {0} <br/><br>", mensagem);
             sb.AppendFormat("<b>Link Currículo: </b> {0} <br/><br>", curriculo);
 
 

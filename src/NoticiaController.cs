@@ -33,6 +33,8 @@ namespace Web.Controllers
         public ActionResult Detalhe(string data, string url)
         {
             var model = faNoticia.GetItens().FirstOrDefault(n => n.Url.Equals(url) && n.Data.Value.ToString("dd-MM-yyyy").Equals(data));
+            if (model == null)
+                return HttpNotFound();
 
             ViewBag.UltimasNoticias = faNoticia.GetItens().Where(n => n.Categoria.Url == model.Categoria.Url && n.Blog_ID != model.Blog_ID && n.Excluido != true ).OrderByDescending(x => x.Data).Take(4);
 

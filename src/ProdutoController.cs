@@ -23,6 +23,8 @@ namespace Web.Controllers
         public ActionResult Detalhe(string url)
         {
             var c = faProduto.GetItens().Where(p => p.Url.Equals(url)).FirstOrDefault();
+            if (c == null)
+                return HttpNotFound();
 
             c.PortfolioImagem = c.PortfolioImagem.Where(p => p.Ativo == true).ToList();
             return View(c);

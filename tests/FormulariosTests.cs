@@ -40,6 +40,12 @@ namespace Tests
             Assert.Equal("anexo " + marca, site.Responder(link).Content.ReadAsStringAsync().Result);
         }
 
+        private void AnexoExecutavelRecusado(string pagina, string acao)
+        {
+            Assert.Equal(pagina, site.Enviar(pagina, acao, Campos("ok"), "x", "anexo.aspx").Headers.Location.OriginalString);
+            Assert.Null(site.Email(marca));
+        }
+
         [Fact]
         public void Contato_EnviaEmailParaEmailto()
         {
@@ -58,6 +64,7 @@ namespace Tests
         [Fact]
         public void Denuncia_OmiteCamposVaziosEGuardaOAnexo()
         {
+            AnexoExecutavelRecusado("/contato", "/Contato/Denuncia");
             var email = Email(site.Enviar("/contato", "/Contato/Denuncia", Campos("ok", "funcao", "Analista", "telefone", "", "localidade", "Sul", "cargo", "Chefe"), "anexo " + marca), "denuncia@empresa.test", "Denuncia");
             Site.EmOrdem(email, "Nome: </b> Ana", "Função: </b> Analista", "Localidade: </b> Sul", "Cargo da pessoa denunciada/envolvida: </b> Chefe");
             Assert.DoesNotContain("Telefone:", email);
@@ -67,6 +74,7 @@ namespace Tests
         [Fact]
         public void Compliance_EnviaTodosOsCamposParaEmailtodenuncia()
         {
+            AnexoExecutavelRecusado("/Pagina/Compliance", "/Pagina/Compliance");
             var email = Email(site.Enviar("/Pagina/Compliance", "/Pagina/Compliance", Campos("ok", "funcao", "Gerente", "telefone", "")), "denuncia@empresa.test", "Denuncia");
             Site.EmOrdem(email, "Função: </b> Gerente", "Telefone: </b>  <br/>", "Localidade: </b>");
         }
@@ -74,8 +82,9 @@ namespace Tests
         [Fact]
         public void Trabalhe_GuardaOCurriculoEEnviaOLink()
         {
-            var email = Email(site.Enviar("/Contato/Trabalhe", "/Contato/Trabalhe", Campos(null, "email", "ana@x.test"), "anexo " + marca), "contato@empresa.test", "Trabalhe Conosco");
-            Assert.Contains("E-mail: </b> ana@x.test", email);
+            AnexoExecutavelRecusado("/Contato/Trabalhe", "/Contato/Trabalhe");
+            var email = Email(site.Enviar("/Contato/Trabalhe", "/Contato/Trabalhe", Campos(null, "email", "ana@x.test", "mensagem", "Tenho experiência"), "anexo " + marca), "contato@empresa.test", "Trabalhe Conosco");
+            Site.EmOrdem(email, "E-mail: </b> ana@x.test", "Mensagem: </b><br> Tenho experiência");
             AnexoBaixa(email);
         }
     }

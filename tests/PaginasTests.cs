@@ -42,6 +42,7 @@ namespace Tests
             var pagina = site.Pagina("/Produto/Detalhe?url=compressor-cx-200");
             Site.EmOrdem(pagina, "<h1>Compressor CX-200", "cx200-frente.jpg", "Linha Industrial");
             Assert.DoesNotContain("cx200-antiga.jpg", pagina);
+            Assert.Equal(404, (int)site.Responder("/Produto/Detalhe?url=nenhum").StatusCode);
         }
 
         [Fact]
@@ -61,6 +62,7 @@ namespace Tests
             Assert.Equal(4, Noticias(pagina));
             Assert.DoesNotContain("url=feira-de-tecnologia", pagina);
             Assert.DoesNotContain("url=evento-cancelado", pagina);
+            Assert.Equal(404, (int)site.Responder("/Noticia/Detalhe?data=10-03-2025&url=feira-de-tecnologia").StatusCode);
         }
 
         [Fact]

@@ -45,14 +45,14 @@ namespace Tests
             return WebUtility.HtmlDecode(Responder(url).EnsureSuccessStatusCode().Content.ReadAsStringAsync().Result);
         }
 
-        public HttpResponseMessage Enviar(string pagina, string acao, Dictionary<string, string> campos, string arquivo = null)
+        public HttpResponseMessage Enviar(string pagina, string acao, Dictionary<string, string> campos, string arquivo = null, string nomeArquivo = "anexo.txt")
         {
             var corpo = new MultipartFormDataContent();
             campos.TryAdd("__RequestVerificationToken", Regex.Match(Pagina(pagina), "Token\" type=\"hidden\" value=\"([^\"]*)").Groups[1].Value);
             foreach (var campo in campos.Where(c => c.Value != null))
                 corpo.Add(new StringContent(campo.Value), campo.Key);
             if (arquivo != null)
-                corpo.Add(new StringContent(arquivo), "arquivo", "anexo.txt");
+                corpo.Add(new StringContent(arquivo), "arquivo", nomeArquivo);
             return cliente.PostAsync(acao, corpo).Result;
         }
 
