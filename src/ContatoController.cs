@@ -85,13 +85,13 @@ namespace Web.Controllers
                     bool exists = System.IO.Directory.Exists(path);
                     if (!exists) Directory.CreateDirectory(path);
                     string Extension = Path.GetExtension(hpf.FileName);
-                    if (!Tiles.ExtensaoPermitida(Extension)) return RedirectToRoute("contato");
+                    if (!Utils.ExtensaoPermitida(Extension)) return RedirectToRoute("contato");
 
                     if (System.IO.File.Exists(path + number + Extension)) System.IO.File.Delete(path + number + Extension);
 
                     hpf.SaveAs(path + number + Extension);
 
-                    anexo = Tiles.Site + "/upload/CadastroCurriculo/" + number + Extension;
+                    anexo = Utils.Site + "/upload/CadastroCurriculo/" + number + Extension;
                 }
 
             }
@@ -186,13 +186,13 @@ namespace Web.Controllers
                     bool exists = System.IO.Directory.Exists(path);
                     if (!exists) Directory.CreateDirectory(path);
                     string Extension = Path.GetExtension(hpf.FileName);
-                    if (!Tiles.ExtensaoPermitida(Extension)) return RedirectToAction("Trabalhe");
+                    if (!Utils.ExtensaoPermitida(Extension)) return RedirectToAction("Trabalhe");
 
                     if (System.IO.File.Exists(path + number + Extension)) System.IO.File.Delete(path + number + Extension);
 
                     hpf.SaveAs(path + number + Extension);
 
-                    curriculo = Tiles.Site + "/upload/CadastroCurriculo/" + number + Extension;
+                    curriculo = Utils.Site + "/upload/CadastroCurriculo/" + number + Extension;
                 }
 
             }

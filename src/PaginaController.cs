@@ -68,13 +68,13 @@ namespace Web.Controllers
                     bool exists = System.IO.Directory.Exists(path);
                     if (!exists) System.IO.Directory.CreateDirectory(path);
                     string Extension = System.IO.Path.GetExtension(hpf.FileName);
-                    if (!Tiles.ExtensaoPermitida(Extension)) return RedirectToAction("Compliance");
+                    if (!Utils.ExtensaoPermitida(Extension)) return RedirectToAction("Compliance");
 
                     if (System.IO.File.Exists(path + number + Extension)) System.IO.File.Delete(path + number + Extension);
 
                     hpf.SaveAs(path + number + Extension);
 
-                    anexo = Tiles.Site + "/upload/CadastroCurriculo/" + number + Extension;
+                    anexo = Utils.Site + "/upload/CadastroCurriculo/" + number + Extension;
                 }
 
             }

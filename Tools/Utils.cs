@@ -3,7 +3,7 @@ using System.Linq;
 
 namespace Web.Tools
 {
-    public static class Tiles
+    public static class Utils
     {
         public static string Site
         {
